@@ -551,7 +551,7 @@ public class Hero
     {
       if(upgrades[i].mods.ContainsKey(Upgrade.Mod.Splash))
       {
-        calculatedSplash = (int)upgrades[i].mods[Upgrade.Mod.Splash];
+        calculatedSplash = upgrades[i].mods[Upgrade.Mod.Splash];
       }
 
       if(upgrades[i].mods.ContainsKey(Upgrade.Mod.Promotion))
