@@ -264,7 +264,10 @@ public static class Scenes {
 
 		GameObject colorRoot = UI("PlayerColorRoot", canvas, 1260, 20, 20, 20);
 		colorRoot.AddComponent<PlayerColorRoot>();
-		Picture("PlayerColor", colorRoot.transform, 1260, 20, 20, 20).gameObject.AddComponent<PlayerColor>();
+		// Authored pale red: PlayerColor keeps its saturation and brightness and takes the root's hue.
+		Image playerColor = Picture("PlayerColor", colorRoot.transform, 1260, 20, 20, 20);
+		playerColor.color = new Color(1, 0.5f, 0.5f);
+		playerColor.gameObject.AddComponent<PlayerColor>();
 
 		LayoutWithChildren<GridLayoutGroupReversed>("GridReversed", canvas, 1000, 40);
 		LayoutWithChildren<HorizontalLayoutGroupReversed>("HorizontalReversed", canvas, 1000, 80);

@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The engine stand-in is one process-wide world, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game as the start does: a fresh engine, the start's scenes, its own preferences
+/// file, and the start's typed commands to play it.
+/// </summary>
+static class Play {
+	public static void Load(string scene, string prefsFile = null) {
+		Engine.Reset();
+		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile ?? NewPrefsFile());
+		Scenes.Register();
+		Engine.LoadScene(scene);
+	}
+
+	/// <summary>
+	/// The arena with its first group spawned (the first play waits two seconds).
+	/// </summary>
+	public static void Arena(string prefsFile = null) {
+		Load("Arena", prefsFile);
+		Wait(2.5f);
+	}
+
+	public static string NewPrefsFile() {
+		return Path.Combine(Path.GetTempPath(), "arena-prefs-" + Guid.NewGuid().ToString("N") + ".json");
+	}
+
+	public static void Do(string command) {
+		Commands.Execute(command);
+	}
+
+	public static void Wait(float seconds) {
+		Do("wait " + seconds.ToString(CultureInfo.InvariantCulture));
+	}
+
+	/// <summary>
+	/// Clicks the screen point of a world position, as a player aiming at it.
+	/// </summary>
+	public static void Click(Vector3 world) {
+		Vector3 p = Camera.main.WorldToScreenPoint(world);
+		Do(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", p.x, p.y));
+	}
+
+	public static T Find<T>(string name) where T : Component {
+		return GameObject.Find(name).GetComponent<T>();
+	}
+
+	public static string Text(string name) {
+		return Find<Text>(name).text;
+	}
+
+	public static List<BoxEnemy> Blocks {
+		get { return global::Arena.GetBoxEnemies(); }
+	}
+}
