@@ -5,26 +5,9 @@ using UnityEngine;
 using Xunit;
 
 public class AbilityTests {
-	static string Saved(string json) {
-		string prefs = Play.NewPrefsFile();
-		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
-		PlayerPrefs.SetString("SaveFile", Encryption.EncryptString(json));
-		return prefs;
-	}
-
 	// Arena 31: 40-60 blocks of 100,000 HP or more, so clicks and heroes kill none.
 	static void Arena31() {
-		Play.Arena(Saved("{\"Arena\":{\"arenaIndex\":31}}"));
-	}
-
-	static double Stat(string key) {
-		return Play.Find<Stats>("Game").GetStat(key).value;
-	}
-
-	static HashSet<BoxEnemy> Hit(Action act) {
-		var hp = Play.Blocks.ToDictionary(b => b, b => b.GetHP());
-		act();
-		return hp.Keys.Where(b => b.GetHP() < hp[b]).ToHashSet();
+		Play.Arena(Play.Saved("{\"Arena\":{\"arenaIndex\":31}}"));
 	}
 
 	// The gold a killed block drops, once it has flown to the widget.
@@ -60,7 +43,7 @@ public class AbilityTests {
 	[Fact]
 	public void Damage_abilities_and_dimension_shift_show_in_the_stats_panel() {
 		// Max Arena 10 gives the achievement's 1% critical chance to scale.
-		Play.Arena(Saved("{\"Arena\":{\"arenaIndex\":1},\"Stats\":{\"Max Arena\":\"10\"}}"));
+		Play.Arena(Play.Saved("{\"Arena\":{\"arenaIndex\":1},\"Stats\":{\"Max Arena\":\"10\"}}"));
 		Play.Do("press StatsButton");
 		foreach (string name in new[] { "ExplosiveShots", "Overcharged", "AugmentedAim", "DimensionShift" })
 			Play.Do("press Ability" + name);
@@ -85,7 +68,7 @@ public class AbilityTests {
 		var along = Physics.RaycastAll(ray(aim), 100).Select(h => h.collider.GetComponent<BoxEnemy>()).ToHashSet();
 		Assert.True(along.Count > 1);
 		Play.Do("press AbilityPunchThrough");
-		Assert.Equal(along, Hit(() => Play.Click(aim)));
+		Assert.Equal(along, Play.Hits(() => Play.Click(aim)).Keys.ToHashSet());
 
 		Play.Wait(30.1f);
 		Play.Do("press AbilitySpreadShots");
@@ -93,14 +76,14 @@ public class AbilityTests {
 		Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<Tracer>().Length);
 
 		Play.Do("press AbilityAutomaticFire");
-		double clicks = Stat("Total Clicks");
+		double clicks = Play.Stat("Total Clicks");
 		Play.Wait(1);
-		Assert.InRange(Stat("Total Clicks") - clicks, 9, 11);
+		Assert.InRange(Play.Stat("Total Clicks") - clicks, 9, 11);
 	}
 
 	[Fact]
 	public void Achievements_unlock_once_from_play_or_a_loaded_save() {
-		Play.Arena(Saved("{\"Arena\":{\"arenaIndex\":1},\"Stats\":{\"Total Kills\":\"100\",\"Max Arena\":\"10\",\"Total Clicks\":\"98\"}}"));
+		Play.Arena(Play.Saved("{\"Arena\":{\"arenaIndex\":1},\"Stats\":{\"Total Kills\":\"100\",\"Max Arena\":\"10\",\"Total Clicks\":\"98\"}}"));
 		GoldBank.AddGold(1e4);
 		Play.Do("press BuyMultiple");
 		Play.Do("press BuyHero0");

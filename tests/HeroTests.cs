@@ -5,26 +5,13 @@ using UnityEngine;
 using Xunit;
 
 public class HeroTests {
-	static string Saved(string json) {
-		string prefs = Play.NewPrefsFile();
-		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
-		PlayerPrefs.SetString("SaveFile", Encryption.EncryptString(json));
-		return prefs;
-	}
-
 	// Arena 31 spawns 40-60 blocks of 100,000 HP or more, so no hero shot here kills one.
 	static string Arena31() {
-		return Saved("{\"Arena\":{\"arenaIndex\":31}}");
+		return Play.Saved("{\"Arena\":{\"arenaIndex\":31}}");
 	}
 
 	static Hero Hero(int i) {
 		return Play.Find<Heroes>("Game").heroes[i];
-	}
-
-	static Dictionary<BoxEnemy, double> Hits(Action act) {
-		var hp = Play.Blocks.ToDictionary(b => b, b => b.GetHP());
-		act();
-		return hp.Where(p => p.Key.GetHP() < p.Value).ToDictionary(p => p.Key, p => p.Value - p.Key.GetHP());
 	}
 
 	[Fact]
@@ -83,7 +70,7 @@ public class HeroTests {
 		foreach (var (hero, wait) in new[] { (0, 1f), (1, 0.1f), (2, 0.1f), (4, 5.5f) }) {
 			Play.Arena(prefs);
 			GoldBank.AddGold(1e5);
-			hits.Add(Hits(() => { Play.Do("press BuyHero" + hero); Play.Wait(wait); }));
+			hits.Add(Play.Hits(() => { Play.Do("press BuyHero" + hero); Play.Wait(wait); }));
 		}
 		// Pistol: several shots, all at one target.
 		Assert.Single(hits[0]);
@@ -101,13 +88,13 @@ public class HeroTests {
 	public void Rocket_splashes_a_quarter_on_neighbours_and_half_after_its_booster() {
 		Play.Arena(Arena31());
 		GoldBank.AddGold(1e9);
-		var quarter = Hits(() => { Play.Do("press BuyHero3"); Play.Wait(0.1f); });
+		var quarter = Play.Hits(() => { Play.Do("press BuyHero3"); Play.Wait(0.1f); });
 		Play.Do("press BuyMultiple");
 		Hero rocket = Hero(3);
 		for (int i = 0; i < 4; i++)
 			Play.Do("press BuyHero3");
 		Assert.True(rocket.upgrades[1].IsPurchased());
-		var half = Hits(() => Play.Wait(1));
+		var half = Play.Hits(() => Play.Wait(1));
 
 		foreach (var (hits, share) in new[] { (quarter, 0.25), (half, 0.5) }) {
 			BoxEnemy target = hits.Keys.OrderBy(b => -hits[b]).First();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -15,6 +16,8 @@ using Xunit;
 /// </summary>
 static class Play {
 	public static void Load(string scene, string prefsFile = null) {
+		// The game formats numbers in the current culture; a fixed one keeps the expected texts true on any machine.
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Engine.Reset();
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile ?? NewPrefsFile());
 		Scenes.Register();
@@ -31,6 +34,16 @@ static class Play {
 
 	public static string NewPrefsFile() {
 		return Path.Combine(Path.GetTempPath(), "arena-prefs-" + Guid.NewGuid().ToString("N") + ".json");
+	}
+
+	/// <summary>
+	/// A fresh preferences file holding a save in the game's own format, to start from.
+	/// </summary>
+	public static string Saved(string json) {
+		string prefsFile = NewPrefsFile();
+		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
+		PlayerPrefs.SetString("SaveFile", Encryption.EncryptString(json));
+		return prefsFile;
 	}
 
 	public static void Do(string command) {
@@ -55,6 +68,19 @@ static class Play {
 
 	public static string Text(string name) {
 		return Find<Text>(name).text;
+	}
+
+	public static double Stat(string key) {
+		return Find<Stats>("Game").GetStat(key).value;
+	}
+
+	/// <summary>
+	/// The damage each block took while the action ran.
+	/// </summary>
+	public static Dictionary<BoxEnemy, double> Hits(Action action) {
+		var hp = Blocks.ToDictionary(b => b, b => b.GetHP());
+		action();
+		return hp.Where(p => p.Key.GetHP() < p.Value).ToDictionary(p => p.Key, p => p.Value - p.Key.GetHP());
 	}
 
 	public static List<BoxEnemy> Blocks {

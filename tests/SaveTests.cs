@@ -3,19 +3,8 @@ using UnityEngine;
 using Xunit;
 
 public class SaveTests {
-	static string Saved(string json) {
-		string prefs = Play.NewPrefsFile();
-		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
-		PlayerPrefs.SetString("SaveFile", Encryption.EncryptString(json));
-		return prefs;
-	}
-
 	static string SaveFile() {
 		return PlayerPrefs.GetString("SaveFile");
-	}
-
-	static double Stat(string key) {
-		return Play.Find<Stats>("Game").GetStat(key).value;
 	}
 
 	static Hero Pistol() {
@@ -34,7 +23,7 @@ public class SaveTests {
 	[Fact]
 	public void A_saved_game_loads_again_as_it_was() {
 		// Arena 31's blocks outlast the test, so no kill or gold changes anything.
-		string prefs = Saved("{\"Arena\":{\"arenaIndex\":31}}");
+		string prefs = Play.Saved("{\"Arena\":{\"arenaIndex\":31}}");
 		Play.Arena(prefs);
 		GoldBank.AddGold(100);
 		Play.Do("press BuyHero0");
@@ -50,7 +39,7 @@ public class SaveTests {
 		Assert.Equal(1, (int)Pistol().curLevel);
 		Assert.Equal("LVL 1", Play.Text("SkillLevel"));
 		Assert.Equal(1, ActiveAbilities.GetDimensionShifts());
-		Assert.Equal(1, Stat("Total Clicks"));
+		Assert.Equal(1, Play.Stat("Total Clicks"));
 	}
 
 	[Fact]
@@ -62,8 +51,8 @@ public class SaveTests {
 		ReturnAfter(TimeSpan.FromHours(1), prefs);
 		// 5 DPS for 3600 s at half rate is 9000 damage: 600 gold, 900 blocks of arena 1's 10 HP.
 		Assert.Equal("600", Play.Text("TotalGold"));
-		Assert.Equal(1800, Stat("Total Red Kills"));
-		Assert.Equal(900, Stat("Total White Kills"));
+		Assert.Equal(1800, Play.Stat("Total Red Kills"));
+		Assert.Equal(900, Play.Stat("Total White Kills"));
 		Assert.Equal("IdleSummary", Play.Find<Animator>("LeftPanels").lastTrigger);
 	}
 
@@ -71,16 +60,16 @@ public class SaveTests {
 	public void Time_away_caps_at_a_week_and_credits_kills_by_arena_hp() {
 		// A week of 5 DPS at half rate is 1,512,000 damage; arenas 12, 17, 22 have 1870, 18607, 193639 HP.
 		foreach (var (arena, red, white, gold) in new[] { (12, 4848, 2424, 0), (17, 810, 486, 0), (22, 154, 126, 28) }) {
-			string prefs = Saved("{\"Arena\":{\"arenaIndex\":" + arena + "}}");
+			string prefs = Play.Saved("{\"Arena\":{\"arenaIndex\":" + arena + "}}");
 			Play.Arena(prefs);
 			GoldBank.AddGold(1e5);
 			Play.Do("press BuyHero0");
 			double left = GoldBank.TotalGold();
 			ReturnAfter(TimeSpan.FromDays(30), prefs);
 			Assert.Equal(left + 100800, GoldBank.TotalGold(), 0);
-			Assert.Equal(red, Stat("Total Red Kills"));
-			Assert.Equal(white, Stat("Total White Kills"));
-			Assert.Equal(gold, Stat("Total Gold Kills"));
+			Assert.Equal(red, Play.Stat("Total Red Kills"));
+			Assert.Equal(white, Play.Stat("Total White Kills"));
+			Assert.Equal(gold, Play.Stat("Total Gold Kills"));
 		}
 	}
 
@@ -114,7 +103,7 @@ public class SaveTests {
 
 	[Fact]
 	public void Time_warp_banks_cubes_and_restarts_the_run() {
-		Play.Arena(Saved("{\"Arena\":{\"arenaIndex\":6}}"));
+		Play.Arena(Play.Saved("{\"Arena\":{\"arenaIndex\":6}}"));
 		Assert.Null(GameObject.Find("TimeCubes"));
 		GoldBank.AddGold(100);
 		Play.Do("press BuyHero0");
@@ -129,8 +118,8 @@ public class SaveTests {
 		Assert.Equal("LVL 0", Play.Text("SkillLevel"));
 		Assert.Equal("0", Play.Text("TotalGold"));
 		Assert.Equal(0, ActiveAbilities.GetDimensionShifts());
-		Assert.Equal(5, Stat("Total Time Cubes"));
-		Assert.Equal(1, Stat("Total Time Warps"));
+		Assert.Equal(5, Play.Stat("Total Time Cubes"));
+		Assert.Equal(1, Play.Stat("Total Time Warps"));
 		Assert.Equal("5", Play.Text("TimeCubeCount"));
 		Assert.Equal("5 Time Cubes\n1.5x DPS", Play.Text("TimeCubeHint"));
 	}
