@@ -16,15 +16,10 @@ namespace UnityEngine {
 		public float maxDistance { get; set; } = 500;
 		public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
 
-		/// <summary>Stand-in only: how many times Play was called.</summary>
-		public int playCount { get; private set; }
 		/// <summary>True once played: nothing is heard, so nothing ends.</summary>
 		public bool isPlaying { get; private set; }
 
-		public void Play() {
-			playCount++;
-			isPlaying = true;
-		}
+		public void Play() { isPlaying = true; }
 	}
 }
 

@@ -5,7 +5,7 @@ namespace UnityEngine {
 		/// <summary>Vertical, in degrees.</summary>
 		public float fieldOfView = 60;
 		public int cullingMask = -1;
-		public float nearClipPlane = 0.3f;
+		const float nearClipPlane = 0.3f;
 
 		/// <summary>The enabled camera on an active object tagged "MainCamera".</summary>
 		public static Camera main {

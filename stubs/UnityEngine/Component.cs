@@ -12,7 +12,6 @@ namespace UnityEngine {
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component {
@@ -45,10 +44,6 @@ namespace UnityEngine {
 		public void StopCoroutine(IEnumerator routine) {
 			foreach (Coroutine c in Engine.coroutines) if (c.owner == this && c.routine == routine) c.done = true;
 		}
-
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 
 		/// <summary>Calls the method (by name, any access) after `time` seconds of game time, then every `repeatRate` seconds.</summary>
 		public void InvokeRepeating(string methodName, float time, float repeatRate) {

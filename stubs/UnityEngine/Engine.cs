@@ -56,7 +56,6 @@ namespace UnityEngine {
 		/// <summary>One frame: time advances, then Starts, Updates, coroutines, invokes, layout, destroys, a pending load.</summary>
 		public static void Step() {
 			frame++;
-			Time.frameCount = frame;
 			Time.time = (float)(frame / 30.0);
 			Input.down.Clear();
 			Input.down.UnionWith(Input.pressed);
@@ -127,7 +126,6 @@ namespace UnityEngine {
 			pendingLoad = null;
 			built = null;
 			frame = 0;
-			Time.frameCount = 0;
 			Time.time = 0;
 			Input.pressed.Clear(); Input.down.Clear();
 			Input.mousePosition = Vector3.zero;
@@ -314,7 +312,7 @@ namespace UnityEngine {
 		}
 
 		static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map) {
-			var go = new GameObject(source.name, source.transform.GetType()) { tag = source.tag, layer = source.layer };
+			var go = new GameObject(source.name, source.transform.GetType()) { tag = source.tag };
 			if (!source.activeSelf) go.SetActive(false);
 			map[source] = go;
 			map[source.transform] = go.transform;

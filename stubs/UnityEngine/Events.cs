@@ -13,8 +13,6 @@ namespace UnityEngine.Events {
 	public abstract class UnityEventBase {
 		protected readonly List<System.Delegate> listeners = new List<System.Delegate>();
 
-		public void RemoveAllListeners() { listeners.Clear(); }
-
 		protected void Add(System.Delegate d) { if (d != null) listeners.Add(d); }
 		protected void Remove(System.Delegate d) { listeners.RemoveAll(x => x.Equals(d)); }
 		protected System.Delegate[] Snapshot() => listeners.ToArray();

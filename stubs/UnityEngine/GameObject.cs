@@ -13,9 +13,7 @@ namespace UnityEngine {
 		bool activeValue = true;
 
 		public string tag = "Untagged";
-		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, typeof(Transform)) { }
 		internal GameObject(string name, Type transformType) {
 			this.name = name;
@@ -82,8 +80,6 @@ namespace UnityEngine {
 			foreach (GameObject go in Engine.objects) if (!go.destroyed && go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
 
 		/// <summary>
 		/// Calls the method of that name (any access) on every behaviour of this object (none when it is inactive). A string

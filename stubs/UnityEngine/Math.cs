@@ -204,8 +204,6 @@ namespace UnityEngine {
 		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0, 1);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-		public static bool Approximately(float a, float b) =>
-			Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8);
 	}
 
 	public struct Color {
@@ -255,7 +253,6 @@ namespace UnityEngine {
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
 
 		public Vector3 direction { get => dir; set => dir = value.normalized; }
-		public Vector3 GetPoint(float distance) => origin + dir * distance;
 		public override string ToString() => "Origin: " + origin + ", Dir: " + dir;
 	}
 

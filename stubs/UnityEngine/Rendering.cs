@@ -79,7 +79,6 @@ namespace UnityEngine {
 		}
 
 		public void SetTexture(string name, Texture texture) { textures[name] = texture; }
-		public Texture GetTexture(string name) => textures.TryGetValue(name, out Texture t) ? t : null;
 	}
 
 	public class Shader : Object {

@@ -5,6 +5,5 @@ namespace UnityEngine {
 		public static float time { get; internal set; }
 		public static float deltaTime { get { return Engine.frameTime; } }
 		public static float timeScale { get { return 1f; } }
-		public static int frameCount { get; internal set; }
 	}
 }

@@ -15,7 +15,6 @@ namespace UnityEngine {
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
 		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
 		public Vector3 position {
 			get { return parentValue == null ? localPos : parentValue.TransformPoint(localPos); }
@@ -28,8 +27,6 @@ namespace UnityEngine {
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentValue == null ? localScl : Vector3.Scale(parentValue.lossyScale, localScl); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p) {
 			Vector3 inParent = localPos + localRot * Vector3.Scale(localScl, p);
@@ -48,7 +45,7 @@ namespace UnityEngine {
 			if (dir.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(dir);
 		}
 
-		public Transform root { get { return parentValue == null ? this : parentValue.root; } }
+		internal Transform root { get { return parentValue == null ? this : parentValue.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
@@ -61,8 +58,6 @@ namespace UnityEngine {
 
 		/// <summary>Keeps the world position, rotation and scale, as the engine does.</summary>
 		public Transform parent { get { return parentValue; } set { SetParent(value, true); } }
-
-		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 
 		public void SetParent(Transform newParent, bool worldPositionStays) {
 			if (newParent == parentValue) return;

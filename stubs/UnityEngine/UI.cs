@@ -34,17 +34,15 @@ namespace UnityEngine.UI {
 		}
 	}
 
-	public abstract class MaskableGraphic : Graphic { }
-
-	public class Text : MaskableGraphic {
+	public class Text : Graphic {
 		public string text { get; set; } = "";
 	}
 
-	public class Image : MaskableGraphic {
+	public class Image : Graphic {
 		public Sprite sprite { get; set; }
 	}
 
-	public class RawImage : MaskableGraphic {
+	public class RawImage : Graphic {
 		public Texture texture { get; set; }
 
 		/// <summary>Sizes the RectTransform to the texture's pixels.</summary>
@@ -80,11 +78,9 @@ namespace UnityEngine.UI {
 		public virtual void CalculateLayoutInputHorizontal() { }
 	}
 
-	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup { }
+	public class HorizontalLayoutGroup : LayoutGroup { }
 
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-
-	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+	public class VerticalLayoutGroup : LayoutGroup { }
 
 	public class GridLayoutGroup : LayoutGroup { }
 }

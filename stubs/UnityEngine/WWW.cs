@@ -32,7 +32,6 @@ namespace UnityEngine {
 
 		internal void Wait() { task.Wait(); }
 
-		public bool isDone { get { return task.IsCompleted; } }
 		/// <summary>Null on success.</summary>
 		public string error { get { Wait(); return failure; } }
 		public byte[] bytes { get { Wait(); return data; } }
