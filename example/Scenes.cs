@@ -140,8 +140,10 @@ public static class Scenes {
 		// Prefabs live under an inactive root, so they get no messages; their clones are active roots.
 		Transform prefabs = new GameObject("Prefabs").transform;
 		prefabs.gameObject.SetActive(false);
-		GameObject goldPrefab = BuildGoldPrefab(prefabs);
-		GameObject timeCubePrefab = BuildTimeCubePrefab(prefabs);
+		GameObject goldPrefab = BuildPickupPrefab("Gold", prefabs);
+		goldPrefab.AddComponent<Gold>().audioGoldPickup = new AudioClip();
+		GameObject timeCubePrefab = BuildPickupPrefab("TimeCube", prefabs);
+		timeCubePrefab.AddComponent<TimeCube>().audioPickup = new AudioClip();
 		GameObject blockPrefab = BuildBlockPrefab(prefabs, goldPrefab, timeCubePrefab);
 		Tracer tracerPrefab = BuildTracerPrefab(prefabs);
 
@@ -362,26 +364,17 @@ public static class Scenes {
 		iconList.upgradeIconTemplate = icon;
 	}
 
-	static GameObject BuildGoldPrefab(Transform prefabs) {
-		GameObject gold = Child("Gold", prefabs);
-		gold.tag = "Gold";
-		gold.transform.localScale = Vector3.one * 0.2f;
-		gold.AddComponent<MeshFilter>().sharedMesh = BoxMesh();
-		gold.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Gold"));
-		gold.AddComponent<TweenPosition>();
-		gold.AddComponent<Gold>().audioGoldPickup = new AudioClip();
-		return gold;
-	}
-
-	static GameObject BuildTimeCubePrefab(Transform prefabs) {
-		GameObject cube = Child("TimeCube", prefabs);
-		cube.tag = "TimeCube";
-		cube.transform.localScale = Vector3.one * 0.2f;
-		cube.AddComponent<MeshFilter>().sharedMesh = BoxMesh();
-		cube.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("TimeCube"));
-		cube.AddComponent<TweenPosition>();
-		cube.AddComponent<TimeCube>().audioPickup = new AudioClip();
-		return cube;
+	/// <summary>
+	/// A small cube named and tagged as the pistol's pickup check expects, with the tween it flies on.
+	/// </summary>
+	static GameObject BuildPickupPrefab(string name, Transform prefabs) {
+		GameObject pickup = Child(name, prefabs);
+		pickup.tag = name;
+		pickup.transform.localScale = Vector3.one * 0.2f;
+		pickup.AddComponent<MeshFilter>().sharedMesh = BoxMesh();
+		pickup.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find(name));
+		pickup.AddComponent<TweenPosition>();
+		return pickup;
 	}
 
 	static GameObject BuildBlockPrefab(Transform prefabs, GameObject goldPrefab, GameObject timeCubePrefab) {

@@ -67,20 +67,18 @@ public class Achievements : MonoBehaviour {
 	}
 
 	public static double GetAdditionalClickDamage() {
-		double result = 0;
-		foreach (Achievement achievement in instance.achievements) {
-			if (achievement.unlocked) {
-				result += achievement.clickDamage;
-			}
-		}
-		return result;
+		return SumUnlocked(achievement => achievement.clickDamage);
 	}
 
 	public static double GetAdditionalCriticalChance() {
+		return SumUnlocked(achievement => achievement.criticalChance);
+	}
+
+	static double SumUnlocked(System.Func<Achievement, double> bonus) {
 		double result = 0;
 		foreach (Achievement achievement in instance.achievements) {
 			if (achievement.unlocked) {
-				result += achievement.criticalChance;
+				result += bonus(achievement);
 			}
 		}
 		return result;
