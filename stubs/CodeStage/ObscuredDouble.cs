@@ -20,8 +20,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes {
 
 		public static implicit operator ObscuredDouble(double value) => new ObscuredDouble(value);
 		public static implicit operator double(ObscuredDouble value) => value.Plain;
-		public static ObscuredDouble operator ++(ObscuredDouble value) => new ObscuredDouble(value.Plain + 1);
-		public static ObscuredDouble operator --(ObscuredDouble value) => new ObscuredDouble(value.Plain - 1);
 
 		public override string ToString() => Plain.ToString();
 		public string ToString(string format) => Plain.ToString(format);

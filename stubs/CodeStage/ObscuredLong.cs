@@ -19,8 +19,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes {
 
 		public static implicit operator ObscuredLong(long value) => new ObscuredLong(value);
 		public static implicit operator long(ObscuredLong value) => value.Plain;
-		public static ObscuredLong operator ++(ObscuredLong value) => new ObscuredLong(value.Plain + 1);
-		public static ObscuredLong operator --(ObscuredLong value) => new ObscuredLong(value.Plain - 1);
 
 		public override string ToString() => Plain.ToString();
 		public string ToString(string format) => Plain.ToString(format);

@@ -13,14 +13,11 @@ namespace UnityEngine {
 		byte[] data = new byte[0];
 		string failure;
 
-		public string url { get; }
-
 		public WWW(string url) {
-			this.url = url;
-			task = Fetch();
+			task = Fetch(url);
 		}
 
-		async Task Fetch() {
+		async Task Fetch(string url) {
 			try {
 				using HttpResponseMessage response = await client.GetAsync(url).ConfigureAwait(false);
 				data = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
