@@ -227,10 +227,12 @@ public static class Scenes {
 		widget.timeCubeCollectionPoint = Child("TimeCubeCollectionPoint", widgetGO.transform).transform;
 		widget.timeCubeCollectionPoint.localPosition = new Vector3(0, -2, 0);
 
-		// The rainbow ball waits above the view; its Animator would fly it in.
+		// The rainbow ball waits above the view; its Animator's clips fly it in front of the blocks and back.
 		GameObject ballRoot = new GameObject("RainbowBallRoot");
 		ballRoot.transform.position = new Vector3(0, 20, 0);
-		ballRoot.AddComponent<Animator>();
+		Animator ballAnimator = ballRoot.AddComponent<Animator>();
+		ballAnimator.clipEndPositions["Active"] = new Vector3(0, 3.5f, -8);
+		ballAnimator.clipEndPositions["Disabled"] = ballRoot.transform.position;
 		RainbowBall rainbowBall = ballRoot.AddComponent<RainbowBall>();
 		rainbowBall.goldPrefab = goldPrefab;
 		rainbowBall.stats = stats;

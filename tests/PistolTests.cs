@@ -89,13 +89,15 @@ public class PistolTests {
 		Play.Wait(10);
 		Assert.Equal("Active", ball.lastTrigger);
 
-		// The animation would fly it in front of the blocks.
-		ball.transform.position = new Vector3(0, 3.5f, -8);
+		// The Active clip has flown it in front of the blocks; Disabled takes it away again.
+		Vector3 at = ball.transform.position;
 		double gold = GoldBank.TotalGold();
-		Play.Click(ball.transform.position);
+		Play.Click(at);
 		Assert.Equal(1, Play.Stat("Total Rainbow Ball Kills"));
 		Play.Wait(4);
 		// Arena 3: 50 / 1.5 gold in ten pickups of ceil(3.33).
 		Assert.Equal(gold + 40, GoldBank.TotalGold());
+		Play.Click(at);
+		Assert.Equal(1, Play.Stat("Total Rainbow Ball Kills"));
 	}
 }

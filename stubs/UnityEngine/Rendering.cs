@@ -119,8 +119,15 @@ namespace UnityEngine {
 	}
 
 	public class Animator : Behaviour {
+		/// <summary>Stand-in only: the position a trigger's clip ends at, given by the start (the clip is scene data).</summary>
+		public readonly Dictionary<string, Vector3> clipEndPositions = new Dictionary<string, Vector3>();
+
 		/// <summary>Stand-in only: the name given to the last SetTrigger (null before any).</summary>
 		public string lastTrigger { get; private set; }
-		public void SetTrigger(string name) { lastTrigger = name; }
+		public void SetTrigger(string name) {
+			lastTrigger = name;
+			Vector3 end;
+			if (clipEndPositions.TryGetValue(name, out end)) transform.position = end;
+		}
 	}
 }
