@@ -97,6 +97,14 @@ public class SaveLoad : MonoBehaviour
 		{
 			arena.FromJson(json["Arena"]);
 		}
+		if (json.HasField("ActiveAbilities"))
+		{
+			activeAbilities.FromJson(json["ActiveAbilities"]);
+		}
+		if (json.HasField("NewGamePlus"))
+		{
+			newGamePlus.FromJson(json["NewGamePlus"]);
+		}
 		if (json.HasField("Heroes"))
 		{
 			heroes.FromJson(json["Heroes"]);
@@ -109,17 +117,9 @@ public class SaveLoad : MonoBehaviour
 		{
 			skills.FromJson(json["Skills"]);
 		}
-		if (json.HasField("ActiveAbilities"))
-		{
-			activeAbilities.FromJson(json["ActiveAbilities"]);
-		}
 		if (json.HasField("Stats"))
 		{
 			stats.FromJson(json["Stats"]);
-		}
-		if (json.HasField("NewGamePlus"))
-		{
-			newGamePlus.FromJson(json["NewGamePlus"]);
 		}
 		// Idle gold is computed after every section has loaded, because it uses the restored DPS
 		// and arena.

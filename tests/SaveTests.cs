@@ -44,15 +44,18 @@ public class SaveTests {
 
 	[Fact]
 	public void An_hour_away_pays_idle_gold_from_hero_dps_and_credits_kills() {
-		string prefs = Play.NewPrefsFile();
+		string prefs = Play.Saved("{\"Arena\":{\"arenaIndex\":1},\"NewGamePlus\":{\"totalTimeCubes\":\"5\"}}");
 		Play.Arena(prefs);
 		GoldBank.AddGold(45);
 		Play.Do("press BuyHero0");
+		Play.Do("press AbilityDimensionShift");
 		ReturnAfter(TimeSpan.FromHours(1), prefs);
-		// 5 DPS for 3600 s at half rate is 9000 damage: 600 gold, 900 blocks of arena 1's 10 HP.
-		Assert.Equal("600", Play.Text("TotalGold"));
-		Assert.Equal(1800, Play.Stat("Total Red Kills"));
-		Assert.Equal(900, Play.Stat("Total White Kills"));
+		// 5 DPS x1.1 for a dimension shift x1.5 for 5 time cubes is 8 whole DPS; for 3600 s at half
+		// rate that is 14400 damage: 960 gold, 1440 blocks of arena 1's 10 HP.
+		Assert.Equal(8, Heroes.GetDPS());
+		Assert.Equal("960", Play.Text("TotalGold"));
+		Assert.Equal(2880, Play.Stat("Total Red Kills"));
+		Assert.Equal(1440, Play.Stat("Total White Kills"));
 		Assert.Equal("IdleSummary", Play.Find<Animator>("LeftPanels").lastTrigger);
 	}
 
