@@ -104,5 +104,15 @@ public class HeroTests {
 			foreach (BoxEnemy b in near)
 				Assert.Equal(hits[target] * share, hits[b], 3);
 		}
+
+		// A splashed neighbour dies while the rocket keeps its target: the rocket still splashes
+		// the others, and the pistol, which shoots after it in the heroes' loop, still shoots.
+		BoxEnemy kept = half.Keys.OrderBy(b => -half[b]).First();
+		BoxEnemy[] neighbours = half.Keys.Where(b => b != kept).ToArray();
+		neighbours[0].ApplyDamage(neighbours[0].GetHP());
+		Play.Do("press BuyHero0");
+		var after = Play.Hits(() => Play.Wait(1));
+		Assert.All(neighbours.Skip(1), b => Assert.True(after.ContainsKey(b)));
+		Assert.True(after.Values.Sum() - after[kept] * (1 + 0.5 * (neighbours.Length - 1)) > 1);
 	}
 }
