@@ -82,8 +82,8 @@ public static class Commands {
 	}
 
 	/// <summary>
-	/// Lists what a player would see: texts, buttons, bars, and where each visible renderer is on
-	/// the screen, so a click can aim at it.
+	/// Lists what a player would see: texts, bars, buttons, pictures fetched at run time with their
+	/// size, and where each visible renderer is on the screen, so a click can aim at it.
 	/// </summary>
 	static void Show() {
 		foreach (Text text in Object.FindObjectsOfType<Text>()) {
@@ -97,6 +97,10 @@ public static class Commands {
 		foreach (Button button in Object.FindObjectsOfType<Button>()) {
 			if (button.gameObject.activeInHierarchy)
 				Console.WriteLine("button " + button.gameObject.name + (button.interactable ? "" : " (not interactable)"));
+		}
+		foreach (RawImage image in Object.FindObjectsOfType<RawImage>()) {
+			if (image.enabled && image.texture != null)
+				Console.WriteLine("image  " + PathOf(image.transform) + ": " + image.texture.width + "x" + image.texture.height);
 		}
 		Camera cam = Camera.main;
 		if (cam == null)

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -74,6 +75,22 @@ public class SaveTests {
 			Assert.Equal(white, Play.Stat("Total White Kills"));
 			Assert.Equal(gold, Play.Stat("Total Gold Kills"));
 		}
+	}
+
+	[Fact]
+	public void An_empty_preferences_file_starts_a_fresh_game() {
+		string prefs = Play.NewPrefsFile();
+		File.WriteAllText(prefs, "");
+		TextWriter console = Console.Out;
+		var output = new StringWriter();
+		Console.SetOut(output);
+		try {
+			Play.Arena(prefs);
+		} finally {
+			Console.SetOut(console);
+		}
+		Assert.DoesNotContain("Error:", output.ToString());
+		Assert.Equal(1, Arena.GetCurArenaIndex());
 	}
 
 	[Fact]

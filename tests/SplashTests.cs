@@ -88,7 +88,8 @@ public class SplashTests {
 				Play.Wait(0.1f);
 			Assert.Equal("Alice", Play.Text("ProfileName"));
 			Assert.EndsWith("user_info.json?user_id=42", urls.ToArray()[0]);
-			Assert.Equal(100, avatar.texture.width);
+			Play.Do("show");
+			Assert.Contains("image  SplashCanvas/Profile/Avatar: 100x50", output.ToString());
 			Assert.Equal(0.5f, avatar.transform.localScale.x);
 			Assert.False(Play.Find<Image>("DefaultAvatar").enabled);
 

@@ -24,7 +24,8 @@ namespace UnityEngine {
 				if (file != loadedFile) {
 					loadedFile = file;
 					values = new Dictionary<string, object>();
-					if (File.Exists(file)) {
+					// An empty file (as mktemp makes) holds no preferences.
+					if (File.Exists(file) && new FileInfo(file).Length > 0) {
 						using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file));
 						foreach (JsonProperty p in doc.RootElement.EnumerateObject()) {
 							if (p.Value.ValueKind == JsonValueKind.String) values[p.Name] = p.Value.GetString();
