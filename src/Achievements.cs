@@ -22,7 +22,7 @@ public class Achievements : MonoBehaviour {
 		}
 	}
 
-	public class AchievementEvent : UnityEvent<Achievement> {}
+	public class AchievementEvent : UnityEvent<Achievement> { }
 
 	public static AchievementEvent onAchievementUnlocked = null;
 	public Stats stats;
@@ -67,18 +67,20 @@ public class Achievements : MonoBehaviour {
 	}
 
 	public static double GetAdditionalClickDamage() {
-		return SumUnlocked(achievement => achievement.clickDamage);
-	}
-
-	public static double GetAdditionalCriticalChance() {
-		return SumUnlocked(achievement => achievement.criticalChance);
-	}
-
-	static double SumUnlocked(System.Func<Achievement, double> bonus) {
 		double result = 0;
 		foreach (Achievement achievement in instance.achievements) {
 			if (achievement.unlocked) {
-				result += bonus(achievement);
+				result += achievement.clickDamage;
+			}
+		}
+		return result;
+	}
+
+	public static double GetAdditionalCriticalChance() {
+		double result = 0;
+		foreach (Achievement achievement in instance.achievements) {
+			if (achievement.unlocked) {
+				result += achievement.criticalChance;
 			}
 		}
 		return result;

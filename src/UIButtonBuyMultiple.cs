@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public class UIButtonBuyMultiple : MonoBehaviour {
 	public const int bulkCount = 25;
 
-	public class BuyMultipleEvent : UnityEvent<int> {}
+	public class BuyMultipleEvent : UnityEvent<int> { }
 
 	public static BuyMultipleEvent onBuyMultipleChanged = null;
 	public Text textCaption;

@@ -3,7 +3,8 @@ using System;
 using UnityEngine;
 
 public struct HSBColor {
-	public float h, s, b, a;
+	public float h, s, b;
+	float a;
 
 	public HSBColor(Color color) {
 		float max = Math.Max(color.r, Math.Max(color.g, color.b));

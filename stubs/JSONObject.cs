@@ -10,14 +10,13 @@ using System.Text.Json;
 /// (same order, as added or read); an ARRAY keeps its items in <c>list</c>.
 /// </summary>
 public class JSONObject {
-	public enum Type { NULL, STRING, NUMBER, OBJECT, ARRAY, BOOL }
+	public enum Type { NULL, STRING, NUMBER, OBJECT, ARRAY }
 
-	public Type type = Type.NULL;
+	Type type = Type.NULL;
 	public List<JSONObject> list;
 	List<string> keys;
 	public string str;
 	public double n;
-	public bool b;
 
 	/// <summary>An empty OBJECT.</summary>
 	public JSONObject() : this(Type.OBJECT) { }
@@ -79,11 +78,6 @@ public class JSONObject {
 				type = Type.NUMBER;
 				n = element.GetDouble();
 				break;
-			case JsonValueKind.True:
-			case JsonValueKind.False:
-				type = Type.BOOL;
-				b = element.GetBoolean();
-				break;
 			default:
 				type = Type.NULL;
 				break;
@@ -91,11 +85,6 @@ public class JSONObject {
 	}
 
 	public void AddField(string name, JSONObject obj) {
-		if (type == Type.NULL) {
-			type = Type.OBJECT;
-			list = new List<JSONObject>();
-			keys = new List<string>();
-		}
 		keys.Add(name);
 		list.Add(obj ?? new JSONObject(Type.NULL));
 	}
@@ -109,10 +98,6 @@ public class JSONObject {
 	}
 
 	public void Add(JSONObject obj) {
-		if (type == Type.NULL) {
-			type = Type.ARRAY;
-			list = new List<JSONObject>();
-		}
 		list.Add(obj ?? new JSONObject(Type.NULL));
 	}
 
@@ -172,9 +157,6 @@ public class JSONObject {
 				break;
 			case Type.NUMBER:
 				sb.Append(n.ToString("R", CultureInfo.InvariantCulture));
-				break;
-			case Type.BOOL:
-				sb.Append(b ? "true" : "false");
 				break;
 			default:
 				sb.Append("null");

@@ -22,6 +22,5 @@ namespace CodeStage.AntiCheat.ObscuredTypes {
 		public static implicit operator double(ObscuredDouble value) => value.Plain;
 
 		public override string ToString() => Plain.ToString();
-		public string ToString(string format) => Plain.ToString(format);
 	}
 }

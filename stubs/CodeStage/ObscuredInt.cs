@@ -21,7 +21,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes {
 		public static implicit operator int(ObscuredInt value) => value.Plain;
 		public static ObscuredInt operator ++(ObscuredInt value) => new ObscuredInt(value.Plain + 1);
 
-		public override string ToString() => Plain.ToString();
 		public string ToString(string format) => Plain.ToString(format);
 	}
 }

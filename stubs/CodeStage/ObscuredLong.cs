@@ -21,6 +21,5 @@ namespace CodeStage.AntiCheat.ObscuredTypes {
 		public static implicit operator long(ObscuredLong value) => value.Plain;
 
 		public override string ToString() => Plain.ToString();
-		public string ToString(string format) => Plain.ToString(format);
 	}
 }
