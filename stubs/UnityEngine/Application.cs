@@ -10,7 +10,8 @@ namespace UnityEngine {
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static string absoluteURL { get { return "http://localhost/"; } }
+		/// <summary>A desktop player has no page address.</summary>
+		public static string absoluteURL { get { return ""; } }
 
 		/// <summary>The scene loads at the end of the current frame.</summary>
 		public static void LoadLevel(string name) { Engine.pendingLoad = name; }

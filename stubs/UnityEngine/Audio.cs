@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+	public enum AudioRolloffMode { Logarithmic }
 
 	public class AudioClip : Object { }
 
@@ -16,10 +16,8 @@ namespace UnityEngine {
 		public float maxDistance { get; set; } = 500;
 		public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
 
-		/// <summary>True once played: nothing is heard, so nothing ends.</summary>
-		public bool isPlaying { get; private set; }
-
-		public void Play() { isPlaying = true; }
+		/// <summary>Nothing is heard.</summary>
+		public void Play() { }
 	}
 }
 

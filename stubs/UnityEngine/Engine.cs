@@ -86,7 +86,6 @@ namespace UnityEngine {
 			foreach (Invoke inv in invokes.ToArray()) {
 				if (inv.owner.destroyed || Time.time < inv.next - epsilon) continue;
 				inv.next += inv.rate;
-				if (inv.rate <= 0) invokes.Remove(inv);
 				MethodInfo m = FindMethod(inv.owner.GetType(), inv.method, 0);
 				if (m != null) Call(inv.owner, m, null);
 				else Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
@@ -236,7 +235,6 @@ namespace UnityEngine {
 			if (y is WaitForSeconds s) c.resumeTime = Time.time + s.seconds;
 			else if (y is WWW www) c.waitWww = www;
 			else if (y is Coroutine co) { c.waitFor = co; c.resumeFrame = frame; }
-			else if (y is IEnumerator nested) { c.waitFor = StartCoroutine(c.owner, nested); c.resumeFrame = frame; }
 		}
 
 		internal static void StopCoroutines(MonoBehaviour mb) {
@@ -251,8 +249,6 @@ namespace UnityEngine {
 				go.transform.parentValue?.children.Remove(go.transform);
 				go.transform.parentValue = null;
 				DestroyTree(go);
-			} else if (obj is Transform) {
-				Debug.LogError("Can't destroy Transform component of '" + obj.name + "'.");
 			} else if (obj is Component c) {
 				Disappear(c);
 				c.gameObject.components.Remove(c);
@@ -268,7 +264,6 @@ namespace UnityEngine {
 		static void Disappear(Component c) {
 			if (c is MonoBehaviour mb) {
 				if (mb.enableSent) { mb.enableSent = false; Message(mb, "OnDisable"); }
-				if (mb.awoken) Message(mb, "OnDestroy");
 				StopCoroutines(mb);
 			}
 			c.destroyed = true;
@@ -343,22 +338,12 @@ namespace UnityEngine {
 			}
 		}
 
-		/// <summary>Objects inside the clone map to their clones; arrays and lists are new copies; events new and empty.</summary>
+		/// <summary>Objects inside the clone map to their clones; arrays are new copies; events new and empty.</summary>
 		static object Remap(object value, Dictionary<Object, Object> map) {
 			if (value == null) return null;
 			if (value is Object o) return map.TryGetValue(o, out Object clone) ? clone : o;
 			if (value is UnityEventBase) return Activator.CreateInstance(value.GetType(), true);
-			if (value is Array a && a.Rank == 1) {
-				var copy = (Array)a.Clone();
-				if (!a.GetType().GetElementType().IsValueType) for (int i = 0; i < a.Length; i++) copy.SetValue(Remap(a.GetValue(i), map), i);
-				return copy;
-			}
-			Type t = value.GetType();
-			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) {
-				var list = (IList)Activator.CreateInstance(t);
-				foreach (object item in (IList)value) list.Add(Remap(item, map));
-				return list;
-			}
+			if (value is Array a) return a.Clone();
 			return value;
 		}
 	}

@@ -19,8 +19,6 @@ namespace UnityEngine.Events {
 	}
 
 	public class UnityEvent : UnityEventBase {
-		public UnityEvent() { }
-
 		public void AddListener(UnityAction call) { Add(call); }
 		public void RemoveListener(UnityAction call) { Remove(call); }
 		public void Invoke() {
@@ -29,10 +27,7 @@ namespace UnityEngine.Events {
 	}
 
 	public class UnityEvent<T0> : UnityEventBase {
-		public UnityEvent() { }
-
 		public void AddListener(UnityAction<T0> call) { Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { Remove(call); }
 		public void Invoke(T0 arg0) {
 			foreach (UnityAction<T0> call in Snapshot()) call(arg0);
 		}

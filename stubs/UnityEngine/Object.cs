@@ -26,7 +26,6 @@ namespace UnityEngine {
 		/// <summary>
 		/// Clones the whole GameObject of `original` (with its children) and returns the clone of what was passed.
 		/// </summary>
-		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
 			return Engine.Clone(original, position, rotation);
 		}
@@ -39,7 +38,7 @@ namespace UnityEngine {
 		}
 
 		public static void DontDestroyOnLoad(Object target) {
-			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+			GameObject go = target as GameObject;
 			if (go) go.transform.root.gameObject.keep = true;
 		}
 
@@ -48,12 +47,11 @@ namespace UnityEngine {
 			return all.Length > 0 ? all[0] : null;
 		}
 
-		/// <summary>Components (or GameObjects) of active objects only.</summary>
+		/// <summary>Components of active objects only.</summary>
 		public static T[] FindObjectsOfType<T>() where T : Object {
 			var found = new List<T>();
 			foreach (GameObject go in Engine.objects) {
 				if (go.destroyed || !go.activeInHierarchy) continue;
-				if (go is T g) found.Add(g);
 				foreach (Component c in go.components) if (c is T t && !c.destroyed) found.Add(t);
 			}
 			return found.ToArray();

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
-	public class Collider : Component {
-		public bool enabled = true;
-	}
+	public class Collider : Component { }
 
 	public class BoxCollider : Collider {
-		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
 	}
 
@@ -16,7 +13,6 @@ namespace UnityEngine {
 		public Vector3 point;
 		public float distance;
 		public Collider collider;
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public static class Physics {
@@ -27,7 +23,7 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// Every enabled BoxCollider of an active object, as an oriented box in world space (position, rotation, lossy
+		/// Every BoxCollider of an active object, as an oriented box in world space (position, rotation, lossy
 		/// scale); nearest first. A ray starting inside a box does not hit it, as in the engine.
 		/// </summary>
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity) {
@@ -35,11 +31,11 @@ namespace UnityEngine {
 			foreach (GameObject go in Engine.objects) {
 				if (go.destroyed || !go.activeInHierarchy) continue;
 				foreach (Component c in go.components) {
-					if (!(c is BoxCollider box) || !box.enabled || box.destroyed) continue;
+					if (!(c is BoxCollider box) || box.destroyed) continue;
 					Transform t = box.transform;
 					Vector3 o = t.InverseTransformPoint(ray.origin);
 					Vector3 d = t.InverseTransformPoint(ray.origin + ray.direction) - o;
-					if (!Slabs(o - box.center, d, box.size * 0.5f, out float enter)) continue;
+					if (!Slabs(o, d, box.size * 0.5f, out float enter)) continue;
 					float distance = enter * ray.direction.magnitude;
 					if (distance > maxDistance) continue;
 					hits.Add(new RaycastHit { point = ray.origin + ray.direction * enter, distance = distance, collider = box });

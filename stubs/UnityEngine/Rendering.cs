@@ -5,18 +5,17 @@ namespace UnityEngine {
 
 	public class Mesh : Object {
 		Vector3[] verts = new Vector3[0];
-		Color[] cols = new Color[0];
 
 		public Mesh() { }
 		Mesh(Mesh source) {
 			name = source.name + " Instance";
 			verts = (Vector3[])source.verts.Clone();
-			cols = (Color[])source.cols.Clone();
 		}
 
 		/// <summary>Reading gives a copy: change it and set it back, as with the engine.</summary>
 		public Vector3[] vertices { get => (Vector3[])verts.Clone(); set => verts = (Vector3[])value.Clone(); }
-		public Color[] colors { get => (Color[])cols.Clone(); set => cols = (Color[])value.Clone(); }
+		/// <summary>Nothing is drawn, so the colours are not kept.</summary>
+		public Color[] colors { set { } }
 		public int vertexCount => verts.Length;
 
 		internal Mesh Copy() => new Mesh(this);
@@ -39,7 +38,7 @@ namespace UnityEngine {
 	}
 
 	public class Renderer : Component {
-		public bool enabled { get; set; } = true;
+		public bool enabled { get; } = true;
 		public Material sharedMaterial;
 		Material instanceMaterial;
 
@@ -61,8 +60,6 @@ namespace UnityEngine {
 	public class ParticleRenderer : Renderer { }
 
 	public class Material : Object {
-		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-
 		public Shader shader { get; set; }
 		public Color color { get; set; } = Color.white;
 
@@ -75,10 +72,10 @@ namespace UnityEngine {
 			name = source.name;
 			shader = source.shader;
 			color = source.color;
-			foreach (var pair in source.textures) textures[pair.Key] = pair.Value;
 		}
 
-		public void SetTexture(string name, Texture texture) { textures[name] = texture; }
+		/// <summary>Nothing is drawn, so the texture is not kept.</summary>
+		public void SetTexture(string name, Texture texture) { }
 	}
 
 	public class Shader : Object {
@@ -112,10 +109,7 @@ namespace UnityEngine {
 
 	public class ParticleEmitter : Component {
 		public float maxEmission { get; set; } = 1;
-
-		/// <summary>Stand-in only: particles asked for by Emit so far.</summary>
-		public int emitted { get; private set; }
-		public void Emit(int count) { emitted += count; }
+		public void Emit(int count) { }
 	}
 
 	public class Animator : Behaviour {

@@ -3,13 +3,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 
 namespace UnityEngine {
 
 	public class TextAsset : Object {
 		public byte[] bytes { get; }
-		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
 		internal TextAsset(string name, byte[] bytes) { this.name = name; this.bytes = bytes; }
 	}
@@ -18,10 +16,9 @@ namespace UnityEngine {
 		/// <summary>Text assets: every file under Resources/path (subfolders too, by name), named without extension.</summary>
 		public static T[] LoadAll<T>(string path) where T : Object {
 			string dir = Path.Combine(AppContext.BaseDirectory, "Resources", path);
-			if (!typeof(T).IsAssignableFrom(typeof(TextAsset)) || !Directory.Exists(dir)) return new T[0];
+			if (!Directory.Exists(dir)) return new T[0];
 			var assets = new List<T>();
 			foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)) {
-				if (file.EndsWith(".meta")) continue;
 				assets.Add((T)(Object)new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file)));
 			}
 			return assets.ToArray();

@@ -24,7 +24,6 @@ namespace UnityEngine {
 			get { return parentValue == null ? localRot : parentValue.rotation * localRot; }
 			set { localRot = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentValue == null ? localScl : Vector3.Scale(parentValue.lossyScale, localScl); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
@@ -61,7 +60,6 @@ namespace UnityEngine {
 
 		public void SetParent(Transform newParent, bool worldPositionStays) {
 			if (newParent == parentValue) return;
-			for (Transform t = newParent; t != null; t = t.parentValue) if (t == this) return;
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
 			bool wasActive = gameObject.activeInHierarchy;

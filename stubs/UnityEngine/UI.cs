@@ -21,17 +21,11 @@ namespace UnityEngine.UI {
 	public abstract class Graphic : UIBehaviour {
 		public Color color { get; set; } = Color.white;
 
-		/// <summary>Stand-in only: the tint the last CrossFadeColor asked for, applied at once (color itself is
-		/// left alone, as in the engine, where the fade tints the canvas renderer).</summary>
-		public Color crossFadeColor { get; set; } = Color.white;
-
 		public RectTransform rectTransform => transform as RectTransform;
 
-		/// <summary>No time passes in a fade: the target holds at once; without useAlpha the alpha stays.</summary>
-		public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) {
-			if (!useAlpha) targetColor.a = crossFadeColor.a;
-			crossFadeColor = targetColor;
-		}
+		/// <summary>Nothing is drawn, so there is nothing to fade (color is left alone, as in the engine, where the
+		/// fade tints the canvas renderer).</summary>
+		public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { }
 	}
 
 	public class Text : Graphic {
@@ -59,7 +53,7 @@ namespace UnityEngine.UI {
 	public class Button : Selectable {
 		public class ButtonClickedEvent : UnityEvent { }
 
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+		public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 	}
 
 	public class Scrollbar : Selectable {
