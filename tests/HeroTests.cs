@@ -86,6 +86,8 @@ public class HeroTests {
 
 	[Fact]
 	public void Rocket_splashes_a_quarter_on_neighbours_and_half_after_its_booster() {
+		// A seed under which the rocket's first target outlives the test.
+		UnityEngine.Random.seed = 1;
 		Play.Arena(Arena31());
 		GoldBank.AddGold(1e9);
 		var quarter = Play.Hits(() => { Play.Do("press BuyHero3"); Play.Wait(0.1f); });
