@@ -5,11 +5,6 @@ using UnityEngine;
 using Xunit;
 
 public class AbilityTests {
-	// Arena 31: 40-60 blocks of 100,000 HP or more, so clicks and heroes kill none.
-	static void Arena31() {
-		Play.Arena(Play.Saved("{\"Arena\":{\"arenaIndex\":31}}"));
-	}
-
 	// The gold a killed block drops, once it has flown to the widget.
 	static double Loot(BoxEnemy block) {
 		double before = GoldBank.TotalGold();
@@ -20,7 +15,7 @@ public class AbilityTests {
 
 	[Fact]
 	public void Abilities_last_30s_recharge_300s_and_gold_rush_and_team_work_double() {
-		Arena31();
+		Play.Arena(Play.SaveAt(31));
 		BoxEnemy[] pair = Play.Blocks.GroupBy(b => b.GetHP()).First(g => g.Count() > 1).ToArray();
 		Play.Do("press AbilityGoldRush");
 		double rushed = Loot(pair[0]);
@@ -59,7 +54,7 @@ public class AbilityTests {
 
 	[Fact]
 	public void Shot_abilities_pierce_spread_and_fire_on_their_own() {
-		Arena31();
+		Play.Arena(Play.SaveAt(31));
 		Camera cam = Camera.main;
 		Func<Vector3, Ray> ray = p => cam.ScreenPointToRay(cam.WorldToScreenPoint(p));
 		// Aim where the ray passes through the most blocks.

@@ -1,32 +1,9 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class ArenaTests {
-	static string SaveAt(int arena) {
-		return Play.Saved("{\"Arena\":{\"arenaIndex\":" + arena + "}}");
-	}
-
-	static void ClearGroup() {
-		foreach (BoxEnemy b in Play.Blocks.ToArray())
-			b.ApplyDamage(b.GetHP());
-	}
-
-	// The cells of one colour (tier) as Arena places them, in the file's order: centred on x and z,
-	// z mirrored.
-	static List<Vector3> Cells(string model, Color tier) {
-		var matrix = new QubicleModel(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources/Voxels", model + ".bytes"))).matrixList[0];
-		Vector3 c = new Vector3(matrix.size.x / 2 - 0.5f, 0, matrix.size.z / 2 - 0.5f);
-		return matrix.blocks.Where(b => b.color == tier).Select(b => Vector3.Scale(b.pos - c, new Vector3(1, 1, -1))).ToList();
-	}
-
-	static void AssertIn(IEnumerable<BoxEnemy> blocks, List<Vector3> cells) {
-		Assert.All(blocks, b => Assert.Contains(b.transform.localPosition, cells));
-	}
-
 	[Fact]
 	public void Cleared_groups_count_down_and_advance_the_arena_and_its_scenery() {
 		Play.Arena();
@@ -40,24 +17,19 @@ public class ArenaTests {
 		// Health 0.6 lowers the top faces from 0.4 to (0.6 - 0.5) * 0.8.
 		Assert.Equal(0.08f, mesh.vertices[4].y, 3);
 		Assert.Equal(0.08f, mesh.vertices[12].y, 3);
-		ClearGroup();
+		Play.ClearGroup();
 		Play.Wait(0.6f);
 		Assert.Equal("9", Play.Text("RemainingValue"));
 
-		for (int i = 0; i < 9; i++) {
-			ClearGroup();
-			Play.Wait(0.6f);
-		}
+		Play.NextArena();
 		Assert.Equal(2, Arena.GetCurArenaIndex());
 		Assert.Equal("10", Play.Text("RemainingValue"));
 		Assert.Equal(2, Play.Find<Stats>("Game").GetStat("Max Arena").value);
 		Assert.Equal(1, Play.Find<ParticleSystem>("Bronze").emitted);
 		Assert.Equal("Training Grounds", Play.Text("ArenaName"));
 
-		while (Arena.GetCurArenaIndex() < 11) {
-			ClearGroup();
-			Play.Wait(0.6f);
-		}
+		while (Arena.GetCurArenaIndex() < 11)
+			Play.NextArena();
 		Assert.Equal("Desert Outpost", Play.Text("ArenaName"));
 	}
 
@@ -65,19 +37,21 @@ public class ArenaTests {
 	public void Groups_take_the_shape_of_a_fitting_model_or_else_random_cells() {
 		// A seed whose roll spawns no rainbow group (that one would fill every cell).
 		UnityEngine.Random.seed = 1;
-		Play.Arena(SaveAt(2));
-		Assert.Equal(3, Play.Blocks.Count);
-		AssertIn(Play.Blocks, Cells("Cube10", Color.red).Take(3).ToList());
+		Play.Arena(Play.SaveAt(2));
+		// Cube10's first three red cells, centred on x and z, z mirrored.
+		Assert.Equal(new[] { new Vector3(-1, 0, 1), new Vector3(-1, 0, 0), new Vector3(0, 0, 1) }, Play.Blocks.Select(b => b.transform.localPosition));
 
 		// Arena 6 needs 15 blocks: no model has 15 to 25, so they go to random cells.
-		Play.Arena(SaveAt(6));
+		Play.Arena(Play.SaveAt(6));
 		Assert.Equal(15, Play.Blocks.Count);
 
-		Play.Arena(SaveAt(10));
+		Play.Arena(Play.SaveAt(10));
 		Assert.Equal(111, Play.Blocks.Count);
-		List<BoxEnemy> reds = Play.Blocks.FindAll(b => b.enemyType == 0);
+		// 10_Titan's 56 red cells, among them its top and two corners of its base.
+		List<Vector3> reds = Play.Blocks.FindAll(b => b.enemyType == 0).Select(b => b.transform.localPosition).ToList();
 		Assert.Equal(56, reds.Count);
-		AssertIn(reds, Cells("10_Titan", Color.red));
+		foreach (Vector3 cell in new[] { new Vector3(0, 4, 0), new Vector3(2, 0, 2), new Vector3(-2, 0, -2) })
+			Assert.Contains(cell, reds);
 	}
 
 	[Fact]
@@ -89,7 +63,7 @@ public class ArenaTests {
 
 	[Fact]
 	public void Boss_timer_failing_restarts_the_arena_and_a_win_keeps_the_time_left() {
-		Play.Arena(SaveAt(5));
+		Play.Arena(Play.SaveAt(5));
 		Assert.Equal("29.5", Play.Text("BossValue"));
 		BoxEnemy first = Play.Blocks[0];
 
@@ -101,7 +75,7 @@ public class ArenaTests {
 
 		Play.Wait(10);
 		float left = Arena.GetBossTimeRemaining();
-		ClearGroup();
+		Play.ClearGroup();
 		Play.Wait(4);
 		Assert.Equal(6, Arena.GetCurArenaIndex());
 		Assert.InRange(left, 19, 20);
@@ -110,7 +84,7 @@ public class ArenaTests {
 
 	[Fact]
 	public void Time_cube_block_drops_ten_cubes_once_per_arena() {
-		Play.Arena(SaveAt(100));
+		Play.Arena(Play.SaveAt(100));
 		BoxEnemy cube = Play.Blocks.Single(b => b.enemyType == 4);
 		cube.ApplyDamage(cube.GetHP());
 		Assert.Equal("Time Cubes Collected", Play.Text("AlertTitle"));

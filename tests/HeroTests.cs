@@ -5,11 +5,6 @@ using UnityEngine;
 using Xunit;
 
 public class HeroTests {
-	// Arena 31 spawns 40-60 blocks of 100,000 HP or more, so no hero shot here kills one.
-	static string Arena31() {
-		return Play.Saved("{\"Arena\":{\"arenaIndex\":31}}");
-	}
-
 	static Hero Hero(int i) {
 		return Play.Find<Heroes>("Game").heroes[i];
 	}
@@ -65,7 +60,7 @@ public class HeroTests {
 
 	[Fact]
 	public void Each_weapon_chooses_and_damages_its_targets() {
-		string prefs = Arena31();
+		string prefs = Play.SaveAt(31);
 		var hits = new List<Dictionary<BoxEnemy, double>>();
 		foreach (var (hero, wait) in new[] { (0, 1f), (1, 0.1f), (2, 0.1f), (4, 5.5f) }) {
 			Play.Arena(prefs);
@@ -88,7 +83,7 @@ public class HeroTests {
 	public void Rocket_splashes_a_quarter_on_neighbours_and_half_after_its_booster() {
 		// A seed under which the rocket's first target outlives the test.
 		UnityEngine.Random.seed = 1;
-		Play.Arena(Arena31());
+		Play.Arena(Play.SaveAt(31));
 		GoldBank.AddGold(1e9);
 		var quarter = Play.Hits(() => { Play.Do("press BuyHero3"); Play.Wait(0.1f); });
 		Play.Do("press BuyMultiple");

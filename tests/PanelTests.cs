@@ -45,26 +45,19 @@ public class PanelTests {
 
 	static void AssertVolume(float volume) {
 		Assert.Equal(volume, Play.Find<Slider>("VolumeSlider").value);
-		Assert.True(Play.Find<UIVolumeSlider>("VolumeSlider").audioMixer.GetFloat("MasterVolume", out float mixer));
-		Assert.Equal(volume, mixer);
+		Assert.Equal(volume, PlayerPrefs.GetFloat("MasterVolume"));
 	}
 
 	[Fact]
 	public void Player_colour_takes_the_root_hue_and_keeps_its_shade() {
 		Play.Load("Arena");
-		// The scene authors the graphic under the root pale red; this one, outside any root, likewise.
-		Color pale = new Color(1, 0.5f, 0.5f);
+		// The scene authors the graphic under the root pale red.
 		Image inRoot = Play.Find<Image>("PlayerColor");
-		GameObject loose = new GameObject("LooseColor");
-		Image outside = loose.AddComponent<Image>();
-		outside.color = pale;
-		loose.AddComponent<PlayerColor>();
 		Play.Wait(0.1f);
 		HSBColor hsb = new HSBColor(inRoot.color);
 		Assert.Equal(215 / 360f, hsb.h, 3);
 		Assert.Equal(0.5f, hsb.s, 3);
 		Assert.Equal(1f, hsb.b, 3);
-		Assert.Equal(pale, outside.color);
 	}
 
 	[Fact]

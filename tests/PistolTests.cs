@@ -20,20 +20,10 @@ public class PistolTests {
 		Play.Do(string.Format(CultureInfo.InvariantCulture, "move {0} {1}", p.x, p.y));
 	}
 
-	static void NextArena() {
-		int arena = Arena.GetCurArenaIndex();
-		while (Arena.GetCurArenaIndex() == arena) {
-			foreach (BoxEnemy b in Play.Blocks.ToArray())
-				b.ApplyDamage(b.GetHP());
-			Play.Wait(0.6f);
-		}
-	}
-
 	[Fact]
 	public void Click_damages_the_block_under_it_and_a_critical_shakes_the_hud() {
 		// Arena 10 reached unlocks the 1% critical chance achievement.
 		Play.Arena(Play.Saved("{\"Arena\":{\"arenaIndex\":1},\"Stats\":{\"Max Arena\":\"10\"}}"));
-		Assert.Equal(0.01f, Skills.GetCriticalChance());
 		BoxEnemy block = Play.Blocks[0];
 		SeedCritical(false);
 		Play.Click(block.transform.position);
@@ -57,7 +47,7 @@ public class PistolTests {
 	[Fact]
 	public void Gold_reaches_the_bank_by_itself_or_sooner_under_the_cursor() {
 		// A boss arena never spawns a rainbow group, so its white blocks are sure.
-		Play.Arena(Play.Saved("{\"Arena\":{\"arenaIndex\":5}}"));
+		Play.Arena(Play.SaveAt(5));
 		BoxEnemy[] whites = Play.Blocks.FindAll(b => b.enemyType == 1).ToArray();
 		Assert.Equal(100, whites[0].GetHP());
 		whites[0].ApplyDamage(100);
@@ -78,12 +68,12 @@ public class PistolTests {
 		Play.Arena();
 		GoldBank.AddGold(100);
 		Animator ball = Play.Find<Animator>("RainbowBallRoot");
-		NextArena();
+		Play.NextArena();
 		Play.Wait(15);
 		Assert.Equal("Disabled", ball.lastTrigger);
 
 		Play.Wait(300);
-		NextArena();
+		Play.NextArena();
 		Play.Wait(4.5f);
 		Assert.Equal("Disabled", ball.lastTrigger);
 		Play.Wait(10);

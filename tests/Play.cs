@@ -46,6 +46,29 @@ static class Play {
 		return prefsFile;
 	}
 
+	/// <summary>
+	/// A save at that arena. Arena 31's 40-60 blocks have HP enough that clicks and heroes kill none in a test.
+	/// </summary>
+	public static string SaveAt(int arena) {
+		return Saved("{\"Arena\":{\"arenaIndex\":" + arena + "}}");
+	}
+
+	public static void ClearGroup() {
+		foreach (BoxEnemy b in Blocks.ToArray())
+			b.ApplyDamage(b.GetHP());
+	}
+
+	/// <summary>
+	/// Clears groups until the arena advances.
+	/// </summary>
+	public static void NextArena() {
+		int arena = global::Arena.GetCurArenaIndex();
+		while (global::Arena.GetCurArenaIndex() == arena) {
+			ClearGroup();
+			Wait(0.6f);
+		}
+	}
+
 	public static void Do(string command) {
 		Commands.Execute(command);
 	}

@@ -24,7 +24,7 @@ public class SaveTests {
 	[Fact]
 	public void A_saved_game_loads_again_as_it_was() {
 		// Arena 31's blocks outlast the test, so no kill or gold changes anything.
-		string prefs = Play.Saved("{\"Arena\":{\"arenaIndex\":31}}");
+		string prefs = Play.SaveAt(31);
 		Play.Arena(prefs);
 		GoldBank.AddGold(100);
 		Play.Do("press BuyHero0");
@@ -123,7 +123,7 @@ public class SaveTests {
 
 	[Fact]
 	public void Time_warp_banks_cubes_and_restarts_the_run() {
-		Play.Arena(Play.Saved("{\"Arena\":{\"arenaIndex\":6}}"));
+		Play.Arena(Play.SaveAt(6));
 		Assert.Null(GameObject.Find("TimeCubes"));
 		GoldBank.AddGold(100);
 		Play.Do("press BuyHero0");

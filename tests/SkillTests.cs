@@ -17,9 +17,10 @@ public class SkillTests {
 		Assert.Equal("2", Play.Text("TotalClickDamage"));
 		Assert.Equal(0, GoldBank.TotalGold());
 
-		// The first clone is the template, hidden; the icons follow it in upgrade order.
-		UIUpgradeIcon[] icons = Play.Find<Transform>("UpgradeIcons").GetComponentsInChildren<UIUpgradeIcon>(true).Skip(1).ToArray();
-		bool[] Shown() => icons.Select(i => i.gameObject.activeSelf).ToArray();
+		// The first child is the template, hidden; the icons follow it in upgrade order.
+		Transform iconList = Play.Find<Transform>("UpgradeIcons");
+		GameObject[] icons = Enumerable.Range(1, iconList.childCount - 1).Select(i => iconList.GetChild(i).gameObject).ToArray();
+		bool[] Shown() => icons.Select(i => i.activeSelf).ToArray();
 		Assert.Equal(new[] { true, false, false, false, false, false }, Shown());
 
 		GoldBank.AddGold(1000);

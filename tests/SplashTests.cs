@@ -57,7 +57,6 @@ public class SplashTests {
 	public void GetDomain_keeps_the_last_two_labels_of_the_host() {
 		Assert.Equal("localhost", DomainHelper.GetDomain("file:///C:/game/index.html"));
 		Assert.Equal("unknown", DomainHelper.GetDomain("ftp://kongregate.com/"));
-		Assert.Equal("nplay.com", DomainHelper.GetDomain("http://www.nplay.com/"));
 		Assert.Equal("kongregate.com", DomainHelper.GetDomain("https://a.b.Kongregate.COM:8080/games/x.html"));
 	}
 

@@ -1,5 +1,4 @@
-// Stand-in for the game engine (Unity): audio. Plays nothing; records what it was asked to play and set.
-using System.Collections.Generic;
+// Stand-in for the game engine (Unity): audio. Plays nothing; keeps the settings it is given.
 
 namespace UnityEngine {
 
@@ -25,15 +24,8 @@ namespace UnityEngine.Audio {
 
 	public class AudioMixerGroup : Object { }
 
-	/// <summary>Keeps the exposed parameters it is given.</summary>
+	/// <summary>Nothing is heard, so the exposed parameters are not kept.</summary>
 	public class AudioMixer : Object {
-		readonly Dictionary<string, float> values = new Dictionary<string, float>();
-
-		public bool SetFloat(string name, float value) {
-			values[name] = value;
-			return true;
-		}
-
-		public bool GetFloat(string name, out float value) => values.TryGetValue(name, out value);
+		public bool SetFloat(string name, float value) { return true; }
 	}
 }

@@ -63,16 +63,17 @@ namespace UnityEngine {
 			return default(T);
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
+		/// <summary>Components of this object and its children that are active in the hierarchy.</summary>
+		public T[] GetComponentsInChildren<T>() {
 			var found = new List<T>();
-			Collect(transformValue, found, includeInactive);
+			Collect(transformValue, found);
 			return found.ToArray();
 		}
 
-		static void Collect<T>(Transform t, List<T> found, bool includeInactive) {
-			if (!includeInactive && !t.gameObject.activeInHierarchy) return;
+		static void Collect<T>(Transform t, List<T> found) {
+			if (!t.gameObject.activeInHierarchy) return;
 			foreach (Component c in t.gameObject.components) if (c is T x && !c.destroyed) found.Add(x);
-			foreach (Transform child in t.children) Collect(child, found, includeInactive);
+			foreach (Transform child in t.children) Collect(child, found);
 		}
 
 		/// <summary>The first active object of that name.</summary>
