@@ -221,7 +221,7 @@ public class Arena : MonoBehaviour {
 
 		float bonus = 0.05f;
 		if (spawnsWithoutRainbowEnemy >= 10) {
-			bonus *= Mathf.Ceil(spawnsWithoutRainbowEnemy / 10.0f) * 2;
+			bonus *= Mathf.FloorToInt(spawnsWithoutRainbowEnemy / 10.0f) * 2;
 		}
 
 		bool result = UnityEngine.Random.value < bonus;
@@ -573,6 +573,7 @@ public class Arena : MonoBehaviour {
 	/// </summary>
 	public static void DoTimeWarp() {
 		instance.arenaIndex = 1;
+		instance.arenaIndexKills.Clear();
 		instance.timeCubesCollectedOnArenas.Clear();
 	}
 

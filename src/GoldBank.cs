@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 using System;
+using System.Globalization;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class GoldBank : MonoBehaviour {
@@ -73,13 +74,13 @@ public class GoldBank : MonoBehaviour {
 
     public JSONObject ToJson() {
         JSONObject json = new JSONObject();
-        // Stored as a string and read back with double.Parse, which uses the current culture for
-        // both directions.
-        json.AddField("totalGold", totalGold.ToString());
+        // Stored as a string in the invariant culture, so a save loads the same under any locale.
+        json.AddField("totalGold", totalGold.ToString("R", CultureInfo.InvariantCulture));
         return json;
     }
 
     public void FromJson(JSONObject json) {
-        totalGold = double.Parse(json["totalGold"].str);
+        // Saves written before in a locale with a decimal comma still read back.
+        totalGold = double.Parse(json["totalGold"].str.Replace(',', '.'), CultureInfo.InvariantCulture);
     }
 }

@@ -687,6 +687,7 @@ public class Hero
         targetBoxEnemy = null;
         splashEnemies.Clear();
       }
+      splashEnemies.RemoveAll(splash => !splash.IsAlive());
 
       if(targetBoxEnemy == null && Arena.GetBoxEnemies().Count > 0)
       {

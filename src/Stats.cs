@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -109,8 +110,8 @@ public class Stats : MonoBehaviour
 		JSONObject json = new JSONObject();
 		foreach (Stat stat in stats)
 		{
-			// Values are written as strings, and FromJson reads them back with double.Parse.
-			json.AddField(stat.key, stat.value.ToString());
+			// Values are written as strings in the invariant culture, as GoldBank writes its gold.
+			json.AddField(stat.key, stat.value.ToString("R", CultureInfo.InvariantCulture));
 		}
 		return json;
 	}
@@ -123,7 +124,7 @@ public class Stats : MonoBehaviour
 			{
 				// A present but malformed value throws here, and the remaining stats are not
 				// loaded.
-				stat.value = double.Parse(json[stat.key].str);
+				stat.value = double.Parse(json[stat.key].str.Replace(',', '.'), CultureInfo.InvariantCulture);
 			}
 		}
 	}

@@ -26,6 +26,13 @@ public class UIProfile : MonoBehaviour
         ProfileManager.onAvatarLoaded.AddListener( OnAvatarLoaded );
     }
 
+    // The profile manager outlives this scene, so its events must not keep calling a destroyed panel.
+    void OnDestroy()
+    {
+        ProfileManager.onProfileLoaded.RemoveListener( OnProfileLoaded );
+        ProfileManager.onAvatarLoaded.RemoveListener( OnAvatarLoaded );
+    }
+
     public void Hide()
     {
         // isVisible is set when ShowProfile starts, so Hide does nothing before a profile has

@@ -55,7 +55,7 @@ public class UIStats : MonoBehaviour
         foreach (Stats.Stat stat in stats.GetStats())
         {
             textStats += string.Format("\n{0}: <color=#fff>{1}</color>", stat.name, ClickerUtils.FormatValue(stat.value));
-            textStatsList.text = textStats;
         }
+        textStatsList.text = textStats;
     }
 }

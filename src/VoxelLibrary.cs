@@ -77,7 +77,7 @@ public class VoxelLibrary : MonoBehaviour {
 	/// only incremented.
 	/// </summary>
 	public static VoxelModel GetVoxelModelForHP(double hp, int[] enemiesRequired, ref double minHP, int min, int max, int arenaIndex){		
-		double averageEnemyHP = 670.0 * (max / 40);
+		double averageEnemyHP = 670.0 * (max / 40.0);
 		double testTarget = hp / averageEnemyHP;
 		// Worked example with hp=15000 and max=40: testTarget is about 22.4, so multiplier is 1.
 		// Then 15000/10 > 1000, so multiplier becomes 2 and minHP becomes 100.

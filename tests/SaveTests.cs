@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -26,17 +27,21 @@ public class SaveTests {
 		// Arena 31's blocks outlast the test, so no kill or gold changes anything.
 		string prefs = Play.SaveAt(31);
 		Play.Arena(prefs);
-		GoldBank.AddGold(100);
+		GoldBank.AddGold(100.5);
 		Play.Do("press BuyHero0");
 		Play.Do("press BuySkill");
 		Play.Do("press AbilityDimensionShift");
 		Play.Click(Play.Blocks[0].transform.position);
+		// Saved in a locale with a decimal comma, loaded in another.
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Play.Do("send SaveLoad Save");
 		Assert.DoesNotContain("arenaIndex", SaveFile());
 
 		Play.Arena(prefs);
 		Assert.Equal(31, Arena.GetCurArenaIndex());
-		Assert.Equal("50", Play.Text("TotalGold"));
+		// The hero's few milliseconds away add idle gold.
+		Assert.Equal(50.5, GoldBank.TotalGold(), 2);
+		Assert.Equal(100.5, Play.Stat("Total Gold"), 2);
 		Assert.Equal(1, (int)Pistol().curLevel);
 		Assert.Equal("LVL 1", Play.Text("SkillLevel"));
 		Assert.Equal(1, ActiveAbilities.GetDimensionShifts());
@@ -101,11 +106,13 @@ public class SaveTests {
 			Play.Wait(0.1f);
 			Assert.Equal("", SaveFile());
 		}
-		string good = Encryption.EncryptString("{\"Arena\":{\"arenaIndex\":6}}");
+		// Gold as a save from a locale with a decimal comma wrote it.
+		string good = Encryption.EncryptString("{\"Arena\":{\"arenaIndex\":6},\"GoldBank\":{\"totalGold\":\"50,5\"}}");
 		Play.Do("send SaveLoad Import " + good);
 		Play.Wait(0.1f);
 		Assert.Equal(good, SaveFile());
 		Assert.Equal(6, Arena.GetCurArenaIndex());
+		Assert.Equal(50.5, GoldBank.TotalGold());
 	}
 
 	[Fact]

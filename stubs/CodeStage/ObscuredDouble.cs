@@ -4,8 +4,7 @@ using System;
 namespace CodeStage.AntiCheat.ObscuredTypes {
 	/// <summary>
 	/// The plain value is never in a field: only the key and the value's 64 bits XORed with it. A
-	/// zeroed struct reads as 0.0. ToString gives the plain double's text in the current culture,
-	/// as double.ToString does, so double.Parse reads it back.
+	/// zeroed struct reads as 0.0. ToString gives the plain double's text, as double.ToString does.
 	/// </summary>
 	public struct ObscuredDouble {
 		long key;
@@ -21,6 +20,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes {
 		public static implicit operator ObscuredDouble(double value) => new ObscuredDouble(value);
 		public static implicit operator double(ObscuredDouble value) => value.Plain;
 
-		public override string ToString() => Plain.ToString();
+		public string ToString(string format, IFormatProvider provider) => Plain.ToString(format, provider);
 	}
 }
