@@ -17,7 +17,7 @@ public class BoxEnemy : MonoBehaviour {
 
 	public int targetCount = 0;
 	private TweenColor tc;
-	private float nextAllowdFlashTime = 0;
+	private float nextAllowedFlashTime = 0;
     public int timeCubeCount = 0;
 
 	void Awake() {
@@ -138,10 +138,10 @@ public class BoxEnemy : MonoBehaviour {
 	/// Flashes are throttled to one every 0.2 seconds.
 	/// </summary>
 	public void FlashOutline(Color c) {
-		if (nextAllowdFlashTime > Time.time) {
+		if (nextAllowedFlashTime > Time.time) {
 			return;
 		}
-		nextAllowdFlashTime = Time.time + 0.2f;
+		nextAllowedFlashTime = Time.time + 0.2f;
 		tc.startColor = c;
 		tc.duration = 0.2f;
 		tc.Play();

@@ -24,7 +24,7 @@ public class Hero
 
   public double baseCollider = 5;
 
-  public double baseSpash = 0.15;
+  public double baseSplash = 0.15;
 
   private float nextFireTime;
   private int curPurchasedUpgrades = 0;
@@ -539,7 +539,7 @@ public class Hero
 
   private void RecalculateSplash()
   {
-    calculatedSplash = baseSpash;
+    calculatedSplash = baseSplash;
 
     // Splash upgrades only apply to the rocket launcher; other weapons keep the base value.
     if(this.weapon.weaponType != HeroWeapons.WeaponType.RocketLauncher)
@@ -556,7 +556,7 @@ public class Hero
 
       if(upgrades[i].mods.ContainsKey(Upgrade.Mod.Promotion))
       {
-        calculatedSplash = baseSpash;
+        calculatedSplash = baseSplash;
       }
     }
   }
@@ -895,13 +895,13 @@ public class Hero
   }
 
   /// <summary>
-  /// Rank is 1 plus the number of Promotion upgrades among the first promotionLevel purchases.
+  /// Rank is 1 plus the number of Promotion upgrades among the first purchasedUpgrades upgrades.
   /// </summary>
-  private int GetRank(int promotionLevel)
+  private int GetRank(int purchasedUpgrades)
   {
     int currentRank = 1;
 
-    for(int i = 0; i < promotionLevel; i++)
+    for(int i = 0; i < purchasedUpgrades; i++)
     {
       if(upgrades[i].mods.ContainsKey(Upgrade.Mod.Promotion))
       {

@@ -412,7 +412,7 @@ public class Heroes : MonoBehaviour {
 				_heroes[3].promotionLevels = new double[]{ 4745, 4745, 4745, 4745}; 
 				_heroes[3].baseRateOfFire = 1;
 				_heroes[3].baseCostLevel = 3;
-				_heroes[3].baseSpash = 0.25d;
+				_heroes[3].baseSplash = 0.25d;
 				_heroes[3].SetUpgrades(new  Upgrade[]{
 					new Upgrade(10, "Rapid", "2x Fire Rate", spriteFireRate, new Upgrade.Mods{
 						{Upgrade.Mod.FireRate, 2},
@@ -638,11 +638,11 @@ public class Heroes : MonoBehaviour {
 				});
 				// Listeners are attached only once, inside the null check, so repeated access to
 				// heroes never subscribes twice.
-				foreach(Hero _hero in _heroes) {
-					_hero.onHeroChanged.AddListener(OnHeroChanged);
-					_hero.onUnitedFrontAdded.AddListener(OnUnitedFrontPurchased);
-					_hero.onHeroPromoted.AddListener(OnHeroPromoted);
-					_hero.onHeroUpgraded.AddListener(OnHeroUpgraded);
+				foreach(Hero hero in _heroes) {
+					hero.onHeroChanged.AddListener(OnHeroChanged);
+					hero.onUnitedFrontAdded.AddListener(OnUnitedFrontPurchased);
+					hero.onHeroPromoted.AddListener(OnHeroPromoted);
+					hero.onHeroUpgraded.AddListener(OnHeroUpgraded);
 				}
 			}
 			return _heroes;
@@ -710,7 +710,7 @@ public class Heroes : MonoBehaviour {
 	private void OnHeroChanged() {
 		RecalculateCriticalMultiplier();
 		RecalculateCriticalChance();
-		RecalculateTGoldFindMultiplier();
+		RecalculateGoldFindMultiplier();
 		onHeroesChanged.Invoke();
 	}
 
@@ -756,9 +756,9 @@ public class Heroes : MonoBehaviour {
 	private void RecalculateCriticalMultiplier()
 	{
 		criticalMultiplier = 5;
-		foreach (Hero _hero in heroes)
+		foreach (Hero hero in heroes)
 		{
-			foreach (var upgrade in _hero.upgrades)
+			foreach (var upgrade in hero.upgrades)
 			{
 				// Stops at the first unpurchased upgrade for this hero. This relies on upgrades
 				// being bought strictly in list order.
@@ -779,9 +779,9 @@ public class Heroes : MonoBehaviour {
 	private void RecalculateCriticalChance()
 	{
 		criticalChance = 0f;
-		foreach (var _hero in heroes)
+		foreach (var hero in heroes)
 		{
-			foreach(var upgrade in _hero.upgrades)
+			foreach(var upgrade in hero.upgrades)
 			{
 				if (!upgrade.IsPurchased()) break;
 
@@ -797,12 +797,12 @@ public class Heroes : MonoBehaviour {
 	/// Gold Find bonuses multiply. The pistol's 1.25 combined with the rifle's 1.5 gives 1.875.
 	/// Nothing bought leaves it at 1.
 	/// </summary>
-	private void RecalculateTGoldFindMultiplier()
+	private void RecalculateGoldFindMultiplier()
 	{
 		goldFindMultiplier = 1f;
-		foreach (var _hero in heroes)
+		foreach (var hero in heroes)
 		{
-			foreach(var upgrade in _hero.upgrades)
+			foreach(var upgrade in hero.upgrades)
 			{
 				if (!upgrade.IsPurchased()) break;
 
@@ -825,8 +825,8 @@ public class Heroes : MonoBehaviour {
 
 		var previousValue = unitedFrontMultiplier;
 		unitedFrontMultiplier = 1f;
-		foreach(var _hero in heroes) {
-			foreach(var upgrade in _hero.upgrades) {
+		foreach(var hero in heroes) {
+			foreach(var upgrade in hero.upgrades) {
 				if(!upgrade.IsPurchased()) break;
 
 				if(upgrade.mods.ContainsKey(Upgrade.Mod.UnitedFront)) {
@@ -887,8 +887,8 @@ public class Heroes : MonoBehaviour {
     /// handling.
     /// </summary>
     public static void DoTimeWarp() {
-		foreach(var _hero in instance.heroes) {
-			_hero.DoTimeWarp();
+		foreach(var hero in instance.heroes) {
+			hero.DoTimeWarp();
 		}
 	}
 
@@ -911,10 +911,10 @@ public class Heroes : MonoBehaviour {
 	/// </summary>
 	public JSONObject ToJson() {
 		var heroesObject = new JSONObject();
-		var _heroes = new JSONObject(JSONObject.Type.ARRAY);
-		heroesObject.AddField("Heroes", _heroes);
-		foreach(var _hero in heroes) {
-			_heroes.Add(_hero.ToJson());
+		var heroesJson = new JSONObject(JSONObject.Type.ARRAY);
+		heroesObject.AddField("Heroes", heroesJson);
+		foreach(var hero in heroes) {
+			heroesJson.Add(hero.ToJson());
 		}
 		return heroesObject;
 	}
@@ -927,9 +927,9 @@ public class Heroes : MonoBehaviour {
 		if(!json.HasField("Heroes")) {
 			return;
 		}
-		var _heroes = json["Heroes"];
+		var heroesJson = json["Heroes"];
 		for(int i = 0; i < heroes.Length; ++i) {
-			heroes[i].FromJson(_heroes[i]);
+			heroes[i].FromJson(heroesJson[i]);
 		}
 
 		// The totals are rebuilt only after every hero has loaded, because each one sums upgrades
@@ -937,7 +937,7 @@ public class Heroes : MonoBehaviour {
 		// the loaded value differs.
 		RecalculateCriticalMultiplier();
 		RecalculateCriticalChance();
-		RecalculateTGoldFindMultiplier();
+		RecalculateGoldFindMultiplier();
 		RecalculateUnitedFrontMultiplier();
 	}
 

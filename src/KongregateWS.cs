@@ -39,9 +39,9 @@ public class KongregateWS : BaseWebService {
 		isKongregate = true;
 		
 		// string contains userId, username, and gameAuthToken, separated by | symbols
-		string[] delimeters = { "|" };
+		string[] delimiters = { "|" };
 		// The input is expected to be id|name|token. Fewer fields or a non-numeric id throws.
-		string[] userInfoParams = userInfoString.Split(delimeters, System.StringSplitOptions.None);
+		string[] userInfoParams = userInfoString.Split(delimiters, System.StringSplitOptions.None);
 		
 		// make sure to convert the player ID from a string to an int
 		userId = System.Int32.Parse(userInfoParams[0]);
@@ -77,8 +77,8 @@ public class KongregateWS : BaseWebService {
 		// we actually got a new player.  It doesn't matter whether we were a guest
 		// or we logged in.
 		// string contains userId, username, and gameAuthToken, separated by | symbols
-		string[] delimeters = { "|" };
-		string[] userInfoParams = userInfoString.Split(delimeters, System.StringSplitOptions.None);
+		string[] delimiters = { "|" };
+		string[] userInfoParams = userInfoString.Split(delimiters, System.StringSplitOptions.None);
 		
 		// make sure to convert the player ID from a string to an int
 		userId = System.Int32.Parse(userInfoParams[0]);

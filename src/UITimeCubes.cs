@@ -27,7 +27,7 @@ public class UITimeCubes : MonoBehaviour
         textTimeCubeCount.text = timeCubesAsString;
 
         // One decimal with thousands separators. For example, 1234.56 shows as "1,234.6".
-        string dpsMultiplyerAsString = NewGamePlus.GetTimeCubeDPSMultiplier().ToString("#,##0.0");
-        textHint.text = string.Format("{0} Time Cubes\n{1}x DPS", timeCubesAsString, dpsMultiplyerAsString);
+        string dpsMultiplierAsString = NewGamePlus.GetTimeCubeDPSMultiplier().ToString("#,##0.0");
+        textHint.text = string.Format("{0} Time Cubes\n{1}x DPS", timeCubesAsString, dpsMultiplierAsString);
     }
 }

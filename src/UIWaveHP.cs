@@ -26,10 +26,10 @@ public class UIWaveHP : MonoBehaviour
 
 	void Update ()
     {
-        double RemainingArenaHP = Arena.RemainingArenaHP();
-        textWaveHP.text = ClickerUtils.FormatValue(RemainingArenaHP) + " HP";
+        double remainingArenaHP = Arena.RemainingArenaHP();
+        textWaveHP.text = ClickerUtils.FormatValue(remainingArenaHP) + " HP";
         // The bar size is the remaining fraction. For example, 250 of 1000 HP gives 0.25.
-        scrollbarHP.size = (float)(RemainingArenaHP / Arena.TotalArenaHP());
+        scrollbarHP.size = (float)(remainingArenaHP / Arena.TotalArenaHP());
 
         // Updated every frame, even outside boss arenas where these widgets are hidden.
         float bossTimeRemaining = Arena.GetBossTimeRemaining();

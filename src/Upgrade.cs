@@ -36,7 +36,7 @@ public class Upgrade
     }
 
     [Serializable]
-    public class UpgradeDateEvent : UnityEvent { }
+    public class UpgradeDataEvent : UnityEvent { }
 
     public int levelRequired;
     public string shortName;
@@ -53,8 +53,8 @@ public class Upgrade
     /// </summary>
     State state;
 
-    public UpgradeDateEvent onPurchased = new UpgradeDateEvent();
-    public UpgradeDateEvent onAvailableForPurchase = new UpgradeDateEvent();
+    public UpgradeDataEvent onPurchased = new UpgradeDataEvent();
+    public UpgradeDataEvent onAvailableForPurchase = new UpgradeDataEvent();
 
     public Upgrade()
     {
