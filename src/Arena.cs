@@ -306,8 +306,7 @@ public class Arena : MonoBehaviour {
 			for (int i = 0; i < 3; i++) {
 				double lastHP = totalHP * Math.Pow(10, i);
 				while (enemiesRequired[i] > 0 && blockCounts[i] < voxelModel.blocks[i].Length) {
-					Vector3 pos = Vector3.zero;
-					pos = voxelModel.blocks[i][blockCounts[i]] - c;
+					Vector3 pos = voxelModel.blocks[i][blockCounts[i]] - c;
 					pos.z *= -1;
 					blockCounts[i]++;
 					SpawnBlock(pos, lastHP, i);

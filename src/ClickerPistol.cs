@@ -138,7 +138,7 @@ public class ClickerPistol : MonoBehaviour {
     }
 
     Vector3 ProcessHit(RaycastHit hit, bool isCritical, double damage, Tracer tracer) {
-        BoxEnemy enemy = hit.collider.GetComponent<BoxEnemy>() as BoxEnemy;
+        BoxEnemy enemy = hit.collider.GetComponent<BoxEnemy>();
         if (enemy != null && enemy.IsAlive()) {
             VirtualPS.Sparks(hit.point);
             enemy.ApplyDamage(damage);

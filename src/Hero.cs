@@ -188,7 +188,7 @@ public class Hero
   {
     if(curPurchasedUpgrades >= upgrades.Length)
     {
-      return 25;
+      return UIButtonBuyMultiple.bulkCount;
     }
 
     return upgrades[curPurchasedUpgrades].levelRequired - curLevel;
@@ -520,7 +520,7 @@ public class Hero
     {
       if(upgrades[i].mods.ContainsKey(Upgrade.Mod.Collider))
       {
-        calculatedColliderMod = (int)upgrades[i].mods[Upgrade.Mod.Collider];
+        calculatedColliderMod = upgrades[i].mods[Upgrade.Mod.Collider];
       }
 
       if(upgrades[i].mods.ContainsKey(Upgrade.Mod.Promotion))

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using System;
-using System.Runtime.CompilerServices;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>

@@ -82,7 +82,7 @@ public class UIUpgradeIcon : MonoBehaviour
         else
         {
             // For example, 1500 shows as "LVL 1,500".
-            textLevelRequired.text      = "LVL " + ((double)upgradeData.levelRequired).ToString("#,##0");
+            textLevelRequired.text      = "LVL " + upgradeData.levelRequired.ToString("#,##0");
         }
 
         upgradeData.onPurchased.AddListener( OnPurchased );
